@@ -20,7 +20,7 @@ namespace EldeTor.Commons
         /// "name(2).ext" and so on. With "a.txt" and "a(1).txt" present, "a(2).txt" comes back.
         /// Only bare file names are compared, and List.Contains compares case-sensitively.
         /// </summary>
-        public static string GetUniqueFileName(string fileName, string directory)
+        public static string GetUniqueFileName(this string fileName, string directory)
         {
             string value = fileName;
             string baseName = Path.GetFileNameWithoutExtension(fileName);
@@ -74,7 +74,7 @@ namespace EldeTor.Commons
             return result;
         }
 
-        public static string ValidFileName(string fileName)
+        public static string ValidFileName(this string fileName)
         {
             return ValidFileName(fileName, '_');
         }
@@ -83,7 +83,7 @@ namespace EldeTor.Commons
         /// Drops everything from the first '?' to the end: "img.jpg?w=1" gives "img.jpg". Text
         /// without '?' is unchanged.
         /// </summary>
-        public static string CutQuestionToEnd(string fileName)
+        public static string CutQuestionToEnd(this string fileName)
         {
             Regex reg = new Regex("\\?.*?$");
             return reg.Replace(fileName, string.Empty);
