@@ -145,6 +145,7 @@ namespace EldeTor.Browser.Forms
             actionExecutorInfo.ActionSettings = actionSettings;
             // Compilation errors surface here as ActionCompileErrorException.
             Compile(actionExecutorInfo);
+            _actions[actionName] = actionExecutorInfo;
             return actionExecutorInfo;
         }
 

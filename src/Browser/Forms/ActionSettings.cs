@@ -183,7 +183,7 @@ namespace EldeTor.Browser.Forms
         /// </summary>
         /// <param name="isCreateNewFile">ファイルが存在しない場合はファイルに保存する</param>
         /// <returns></returns>
-        public static ActionSettings FromFile(string filePath, bool isCreateNewFile)
+        public static ActionSettings FromFile(string filePath, bool isCreateNewFile = false)
         {
             // FilePath must be set before Initialize, which uses it to load or create the file.
             var s = new ActionSettings();

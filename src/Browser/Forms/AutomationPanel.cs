@@ -15,7 +15,7 @@ namespace EldeTor.Browser.Forms
         private TreeNode _UserActionsNode;
         private Thread _runningThread;
         private bool _isRecording;
-        private Actions.ActionLanguageType _actionLanguageType;
+        private ActionLanguageType _actionLanguageType;
 
         #endregion
 
@@ -55,7 +55,7 @@ namespace EldeTor.Browser.Forms
             this.treeView.Nodes.Clear();
 
             _systemActionsNode = this.treeView.Nodes.Add("SystemActions", "システムアクション", "folder", "folder");
-            string systemActionsDirectoryPath = EldeTor.Browser.Commons.ProjectUtility.GetSystemActionsDirectory();
+            string systemActionsDirectoryPath = ProjectUtility.GetSystemActionsDirectory();
             // Only *.xml files become action nodes; other files in the folders are ignored.
             foreach (string filePath in Directory.GetFiles(systemActionsDirectoryPath, "*.xml"))
             {
@@ -63,7 +63,7 @@ namespace EldeTor.Browser.Forms
             }
 
             _UserActionsNode = this.treeView.Nodes.Add("UserActions", "ユーザーアクション", "folder", "folder");
-            string userActionsDirectoryPath = EldeTor.Browser.Commons.ProjectUtility.GetUserActionsDirectory();
+            string userActionsDirectoryPath = ProjectUtility.GetUserActionsDirectory();
             foreach (string filePath in Directory.GetFiles(userActionsDirectoryPath, "*.xml"))
             {
                 AppendAction(filePath, _UserActionsNode);
@@ -81,7 +81,7 @@ namespace EldeTor.Browser.Forms
         /// defaults to System, which is the more restrictive choice. The method throws if nothing
         /// is selected.
         /// </summary>
-        private EldeTor.Browser.Actions.ActionType GetActionType()
+        private ActionType GetActionType()
         {
             TreeNode rootNode = this.treeView.SelectedNode;
             if (rootNode.Parent == _systemActionsNode || rootNode.Parent == _UserActionsNode)
@@ -89,14 +89,14 @@ namespace EldeTor.Browser.Forms
                 rootNode = rootNode.Parent;
             }
 
-            Actions.ActionType actionType = Actions.ActionType.System;
+            ActionType actionType = ActionType.System;
             if (rootNode == _systemActionsNode)
             {
-                actionType = Actions.ActionType.System;
+                actionType = ActionType.System;
             }
             else if (rootNode == _UserActionsNode)
             {
-                actionType = Actions.ActionType.Custom;
+                actionType = ActionType.Custom;
             }
             return actionType;
         }
@@ -110,8 +110,8 @@ namespace EldeTor.Browser.Forms
         {
             TreeNode node = this.treeView.SelectedNode;
 
-            if (node != null && node.Tag is EldeTor.Browser.Actions.ActionSettings
-                && _runningThread == null && ((Actions.ActionSettings)node.Tag).AllowRun && !_isRecording)
+            if (node != null && node.Tag is ActionSettings
+                && _runningThread == null && ((ActionSettings)node.Tag).AllowRun && !_isRecording)
             {
                 this.runToolStripButton.Enabled = true;
                 this.runToolStripMenuItem.Enabled = true;
@@ -133,7 +133,7 @@ namespace EldeTor.Browser.Forms
                 this.stopToolStripMenuItem.Enabled = false;
             }
 
-            if (node != null && node.Tag is Actions.ActionSettings
+            if (node != null && node.Tag is ActionSettings
                 && _runningThread == null && !_isRecording)
             {
                 this.propertyToolStripButton.Enabled = true;
@@ -145,13 +145,13 @@ namespace EldeTor.Browser.Forms
                 this.propertyToolStripMenuItem.Enabled = false;
             }
 
-            if (node != null && node.Tag is Actions.ActionSettings
+            if (node != null && node.Tag is ActionSettings
                 && _runningThread == null && !_isRecording)
             {
                 // System actions can be renamed or removed only when the configuration allows
                 // editing them.
                 if (Global.Configuration.CanEditSystemActions ||
-                    this.GetActionType() == Actions.ActionType.Custom)
+                    this.GetActionType() == ActionType.Custom)
                 {
                     this.renameToolStripButton.Enabled = true;
                     this.removeToolStripButton.Enabled = true;
@@ -179,7 +179,7 @@ namespace EldeTor.Browser.Forms
             if (node != null && _runningThread == null && !_isRecording)
             {
                 if (Global.Configuration.CanEditSystemActions ||
-                    this.GetActionType() == Actions.ActionType.Custom)
+                    this.GetActionType() == ActionType.Custom)
                 {
                     this.newToolStripDropDownButton.Enabled = true;
                 }
@@ -215,12 +215,12 @@ namespace EldeTor.Browser.Forms
 
         private void recordVbToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            this.ActionRecord(Actions.ActionLanguageType.VisualBasic);
+            this.ActionRecord(ActionLanguageType.VisualBasic);
         }
 
         private void recordCsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            this.ActionRecord(Actions.ActionLanguageType.CSharp);
+            this.ActionRecord(ActionLanguageType.CSharp);
         }
 
         private void propertyToolStripButton_Click(object sender, EventArgs e)
@@ -233,22 +233,22 @@ namespace EldeTor.Browser.Forms
         }
         private void newVbToolStripButton_Click(object sender, EventArgs e)
         {
-            this.ActionNew(Actions.ActionLanguageType.VisualBasic);
+            this.ActionNew(ActionLanguageType.VisualBasic);
         }
 
         private void newCsToolStripButton_Click(object sender, EventArgs e)
         {
-            this.ActionNew(Actions.ActionLanguageType.CSharp);
+            this.ActionNew(ActionLanguageType.CSharp);
         }
 
         private void newVbToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            this.ActionNew(Actions.ActionLanguageType.VisualBasic);
+            this.ActionNew(ActionLanguageType.VisualBasic);
         }
 
         private void newCsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            this.ActionNew(Actions.ActionLanguageType.CSharp);
+            this.ActionNew(ActionLanguageType.CSharp);
         }
 
         private void removeToolStripButton_Click(object sender, EventArgs e)
@@ -276,13 +276,13 @@ namespace EldeTor.Browser.Forms
             {
                 return;
             }
-            if (!((Actions.ActionSettings)node.Tag).AllowRun)
+            if (!((ActionSettings)node.Tag).AllowRun)
             {
                 return;
             }
 
             string actionName = node.Text;
-            Actions.ActionExecutor executor = new Actions.ActionExecutor();
+            ActionExecutor executor = new ActionExecutor();
 
             Global.MainForm.WriteLine("アクション '" + actionName + "' を実行します。");
             // The worker thread captures only the action name and the executor; every UI write
@@ -303,7 +303,7 @@ namespace EldeTor.Browser.Forms
                         {
                             throw;
                         }
-                        catch (Actions.ActionException ex)
+                        catch (ActionException ex)
                         {
                             Global.MainForm.Invoke(new Action(() =>
                             {
@@ -376,7 +376,7 @@ namespace EldeTor.Browser.Forms
                 // commands are captured into the source being saved.
                 Global.CommandRecorder.IsEnabled = false;
                 string source = Global.CommandRecorder.GetSourceCode(_actionLanguageType);
-                string saveFolder = EldeTor.Browser.Commons.ProjectUtility.GetUserActionsDirectory();
+                string saveFolder = ProjectUtility.GetUserActionsDirectory();
                 // A recording is always saved under the user actions folder, whichever node is
                 // selected. A null path means the template was missing or the write failed;
                 // CreateRecordedAction has already shown the message in that case.
@@ -392,7 +392,7 @@ namespace EldeTor.Browser.Forms
             }
         }
 
-        private void ActionRecord(Actions.ActionLanguageType languageType = Actions.ActionLanguageType.CSharp)
+        private void ActionRecord(ActionLanguageType languageType = ActionLanguageType.CSharp)
         {
             // Clear runs before IsEnabled is set, so commands left from a previous recording do
             // not leak into this one.
@@ -431,20 +431,20 @@ namespace EldeTor.Browser.Forms
             {
                 return;
             }
-            string actionFilePath = ((Actions.ActionSettings)node.Tag).FilePath;
+            string actionFilePath = ((ActionSettings)node.Tag).FilePath;
 
             ActionPropertyForm form = new ActionPropertyForm();
             form.ActionFilePath = actionFilePath;
             // The dialog is read-only for system actions unless editing them is allowed.
             form.IsReadOnly = !Global.Configuration.CanEditSystemActions &&
-                this.GetActionType() == Actions.ActionType.System;
+                this.GetActionType() == ActionType.System;
             form.StartPosition = FormStartPosition.CenterParent;
             form.ShowDialog();
             // The file is reloaded after the dialog closes, because the form may have changed
             // AllowRun; the icon and the Tag are refreshed to match.
             if (!form.IsReadOnly)
             {
-                Actions.ActionSettings settings = Actions.ActionSettings.FromFile(actionFilePath);
+                ActionSettings settings = ActionSettings.FromFile(actionFilePath);
                 node.Tag = settings;
                 if (settings.AllowRun)
                 {
@@ -466,7 +466,7 @@ namespace EldeTor.Browser.Forms
                 return;
             }
             if (!Global.Configuration.CanEditSystemActions &&
-                (this.GetActionType() == Actions.ActionType.System))
+                (this.GetActionType() == ActionType.System))
             {
                 return;
             }
@@ -478,14 +478,14 @@ namespace EldeTor.Browser.Forms
             node.BeginEdit();
         }
 
-        private void ActionNew(Actions.ActionLanguageType languageType = Actions.ActionLanguageType.CSharp)
+        private void ActionNew(ActionLanguageType languageType = ActionLanguageType.CSharp)
         {
             if (_runningThread != null)
             {
                 return;
             }
             if (!Global.Configuration.CanEditSystemActions &&
-                (this.GetActionType() == Actions.ActionType.System))
+                (this.GetActionType() == ActionType.System))
             {
                 return;
             }
@@ -500,11 +500,11 @@ namespace EldeTor.Browser.Forms
             }
             if (rootNode == _systemActionsNode)
             {
-                saveFolder = EldeTor.Browser.Commons.ProjectUtility.GetSystemActionsDirectory();
+                saveFolder = ProjectUtility.GetSystemActionsDirectory();
             }
             else if (rootNode == _UserActionsNode)
             {
-                saveFolder = EldeTor.Browser.Commons.ProjectUtility.GetUserActionsDirectory();
+                saveFolder = ProjectUtility.GetUserActionsDirectory();
             }
             else
             {
@@ -527,7 +527,7 @@ namespace EldeTor.Browser.Forms
                 return;
             }
             if (!Global.Configuration.CanEditSystemActions &&
-                (this.GetActionType() == Actions.ActionType.System))
+                (this.GetActionType() == ActionType.System))
             {
                 return;
             }
@@ -545,7 +545,7 @@ namespace EldeTor.Browser.Forms
             {
                 return;
             }
-            string actionFilePath = ((Actions.ActionSettings)node.Tag).FilePath;
+            string actionFilePath = ((ActionSettings)node.Tag).FilePath;
             // The file is deleted before the node is removed, so if the delete throws, the tree
             // still shows the file.
             File.Delete(actionFilePath);
@@ -558,7 +558,7 @@ namespace EldeTor.Browser.Forms
         /// </summary>
         private TreeNode AppendAction(string actionPath, TreeNode parentNode)
         {
-            Actions.ActionSettings settings = Actions.ActionSettings.FromFile(actionPath);
+            ActionSettings settings = ActionSettings.FromFile(actionPath);
             string actionName = Path.GetFileNameWithoutExtension(actionPath);
             TreeNode node;
             if (settings.AllowRun)
@@ -573,9 +573,9 @@ namespace EldeTor.Browser.Forms
             return node;
         }
 
-        private string CreateNewAction(string directoryPath, Actions.ActionLanguageType languageType = Actions.ActionLanguageType.CSharp)
+        private string CreateNewAction(string directoryPath, ActionLanguageType languageType = ActionLanguageType.CSharp)
         {
-            Actions.ActionSettings settings = new Actions.ActionSettings();
+            ActionSettings settings = new ActionSettings();
             settings.LanguageType = languageType;
 
             // アクションのテンプレートを取得
@@ -583,13 +583,13 @@ namespace EldeTor.Browser.Forms
             try
             {
                 string templatePath = null;
-                if (languageType == Actions.ActionLanguageType.CSharp)
+                if (languageType == ActionLanguageType.CSharp)
                 {
-                    templatePath = EldeTor.Browser.Commons.ProjectUtility.GetActionTemplateDirectory() + "\\CSharp.cs";
+                    templatePath = ProjectUtility.GetActionTemplateDirectory() + "\\CSharp.cs";
                 }
-                else if (languageType == Actions.ActionLanguageType.VisualBasic)
+                else if (languageType == ActionLanguageType.VisualBasic)
                 {
-                    templatePath = EldeTor.Browser.Commons.ProjectUtility.GetActionTemplateDirectory() + "\\VisualBasic.vb";
+                    templatePath = ProjectUtility.GetActionTemplateDirectory() + "\\VisualBasic.vb";
                 }
                 template = File.ReadAllText(templatePath, EldeTor.Commons.FileUtility.GetEncoding(templatePath));
                 // A new action gets a tab where the template has {Contents}, so the body starts
@@ -621,9 +621,9 @@ namespace EldeTor.Browser.Forms
             return filePath;
         }
 
-        private string CreateRecordedAction(string directoryPath, string recordedSource, Actions.ActionLanguageType languageType = Actions.ActionLanguageType.CSharp)
+        private string CreateRecordedAction(string directoryPath, string recordedSource, ActionLanguageType languageType = ActionLanguageType.CSharp)
         {
-            Actions.ActionSettings settings = new Actions.ActionSettings();
+            ActionSettings settings = new ActionSettings();
             settings.LanguageType = languageType;
 
             // アクションのテンプレートを取得
@@ -631,13 +631,13 @@ namespace EldeTor.Browser.Forms
             try
             {
                 string templatePath = null;
-                if (languageType == Actions.ActionLanguageType.CSharp)
+                if (languageType == ActionLanguageType.CSharp)
                 {
-                    templatePath = EldeTor.Browser.Commons.ProjectUtility.GetActionTemplateDirectory() + "\\CSharp.cs";
+                    templatePath = ProjectUtility.GetActionTemplateDirectory() + "\\CSharp.cs";
                 }
-                else if (languageType == Actions.ActionLanguageType.VisualBasic)
+                else if (languageType == ActionLanguageType.VisualBasic)
                 {
-                    templatePath = EldeTor.Browser.Commons.ProjectUtility.GetActionTemplateDirectory() + "\\VisualBasic.vb";
+                    templatePath = ProjectUtility.GetActionTemplateDirectory() + "\\VisualBasic.vb";
                 }
                 template = File.ReadAllText(templatePath, EldeTor.Commons.FileUtility.GetEncoding(templatePath));
                 // Trailing newline characters are trimmed so the template's own line break follows
@@ -686,7 +686,7 @@ namespace EldeTor.Browser.Forms
                 e.CancelEdit = true;
             }
             if (!Global.Configuration.CanEditSystemActions &&
-                (this.GetActionType() == Actions.ActionType.System))
+                (this.GetActionType() == ActionType.System))
             {
                 e.CancelEdit = true;
             }
@@ -703,7 +703,7 @@ namespace EldeTor.Browser.Forms
             }
             try
             {
-                string sourcePath = ((Actions.ActionSettings)e.Node.Tag).FilePath;
+                string sourcePath = ((ActionSettings)e.Node.Tag).FilePath;
                 // Example: renaming "New Action" to "Login" in the user folder moves …\New
                 // Action.xml to …\Login.xml.
                 string destPath = Path.GetDirectoryName(sourcePath) + "\\" + e.Label + ".xml";
@@ -713,8 +713,8 @@ namespace EldeTor.Browser.Forms
                 }
                 // Names must be unique across both folders, not only the target folder, because
                 // the tree keys and the executor refer to an action by name alone.
-                if (File.Exists(EldeTor.Browser.Commons.ProjectUtility.GetSystemActionsDirectory() + "\\" + e.Label + ".xml")
-                    || File.Exists(EldeTor.Browser.Commons.ProjectUtility.GetUserActionsDirectory() + "\\" + e.Label + ".xml"))
+                if (File.Exists(ProjectUtility.GetSystemActionsDirectory() + "\\" + e.Label + ".xml")
+                    || File.Exists(ProjectUtility.GetUserActionsDirectory() + "\\" + e.Label + ".xml"))
                 {
                     e.CancelEdit = true;
                     MessageBox.Show("指定された名前は既に存在します。別の名前を指定してください。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -723,7 +723,7 @@ namespace EldeTor.Browser.Forms
                     return;
                 }
                 File.Move(sourcePath, destPath);
-                ((Actions.ActionSettings)e.Node.Tag).FilePath = destPath;
+                ((ActionSettings)e.Node.Tag).FilePath = destPath;
             }
             catch
             {
@@ -814,12 +814,12 @@ namespace EldeTor.Browser.Forms
 
         private void newCsToolStripMenuItem2_Click(object sender, EventArgs e)
         {
-            this.ActionNew(Actions.ActionLanguageType.CSharp);
+            this.ActionNew(ActionLanguageType.CSharp);
         }
 
         private void newVbtoolStripMenuItem2_Click(object sender, EventArgs e)
         {
-            this.ActionNew(Actions.ActionLanguageType.VisualBasic);
+            this.ActionNew(ActionLanguageType.VisualBasic);
         }
 
         private void runToolStripMenuItem_Click(object sender, EventArgs e)
@@ -834,12 +834,12 @@ namespace EldeTor.Browser.Forms
 
         private void recordVbToolStripMenuItem2_Click(object sender, EventArgs e)
         {
-            this.ActionRecord(Actions.ActionLanguageType.VisualBasic);
+            this.ActionRecord(ActionLanguageType.VisualBasic);
         }
 
         private void recordCsToolStripMenuItem2_Click(object sender, EventArgs e)
         {
-            this.ActionRecord(Actions.ActionLanguageType.CSharp);
+            this.ActionRecord(ActionLanguageType.CSharp);
         }
 
         private void removeToolStripMenuItem_Click(object sender, EventArgs e)

@@ -27,14 +27,14 @@ namespace EldeTor.Browser.Forms
 			_browser = browser;
 		}
 
-		public object Document
+		public dynamic Document
 		{
 			get
 			{
 				object domDocument = null;
 				// Browser members are read on the main form's thread through Invoke; any failure
 				// leaves null, so callers get null rather than an exception.
-				global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
@@ -53,7 +53,7 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				mshtml.HTMLHistory history = null;
-				global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
@@ -74,7 +74,7 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				object domWindow = null;
-				global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
@@ -115,12 +115,12 @@ namespace EldeTor.Browser.Forms
 
 		public void Close()
 		{
-			global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+			global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 			{
 				try
 				{
 					var tabPage = _browser.Parent as TabPage;
-					global::EldeTor.Browser.Global.MainForm.TabControl.RemoveTabPage(tabPage);
+					global::EldeTor.Browser.Forms.Global.MainForm.TabControl.RemoveTabPage(tabPage);
 					// Later calls on this tab hit a null browser inside their try blocks and
 					// quietly do nothing or return null or false.
 					_browser = null;
@@ -133,12 +133,12 @@ namespace EldeTor.Browser.Forms
 
 		public void Select()
 		{
-			global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+			global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 			{
 				try
 				{
 					var tabPage = _browser.Parent as TabPage;
-					global::EldeTor.Browser.Global.MainForm.TabControl.SelectedTab = tabPage;
+					global::EldeTor.Browser.Forms.Global.MainForm.TabControl.SelectedTab = tabPage;
 				}
 				catch
 				{
@@ -148,7 +148,7 @@ namespace EldeTor.Browser.Forms
 
 		public void Navigate(string url, bool waitComplated = true)
 		{
-			global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+			global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 			{
 				try
 				{
@@ -178,11 +178,11 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				TabBrowser tb = null;
-				global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
-						tb = global::EldeTor.Browser.Global.MainForm.GetRightTabBrowser(_browser);
+						tb = global::EldeTor.Browser.Forms.Global.MainForm.GetRightTabBrowser(_browser);
 					}
 					catch
 					{
@@ -204,11 +204,11 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				TabBrowser tb = null;
-				global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
-						tb = global::EldeTor.Browser.Global.MainForm.GetLeftTabBrowser(_browser);
+						tb = global::EldeTor.Browser.Forms.Global.MainForm.GetLeftTabBrowser(_browser);
 					}
 					catch
 					{
@@ -230,7 +230,7 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				bool isComplated = false;
-				global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
@@ -267,11 +267,11 @@ namespace EldeTor.Browser.Forms
 
 		public void Capture(string path = null)
 		{
-			global::EldeTor.Browser.Global.MainForm.Invoke(new Action(() =>
+			global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
 			{
 				try
 				{
-					global::EldeTor.Browser.Global.MainForm.ActionCapture(_browser, path);
+					global::EldeTor.Browser.Forms.Global.MainForm.ActionCapture(_browser, path);
 				}
 				catch
 				{

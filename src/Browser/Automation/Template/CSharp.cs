@@ -1,0 +1,5 @@
+[ActionStart]
+public void Start()
+{
+{Contents}
+}

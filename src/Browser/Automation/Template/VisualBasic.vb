@@ -1,0 +1,4 @@
+<ActionStart()> _
+Public Sub Start()
+{Contents}
+End Sub
