@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using EldeTor.Commons;
 
@@ -57,15 +58,11 @@ namespace EldeTor.Browser.Forms
             }
             set
             {
-                // Markers are expanded before braces are undoubled. Newlines come back as
-                // Environment.NewLine, not as a bare LF.
-                string str = value;
-                str = str.Replace("{NewLine}", Environment.NewLine);
-                str = str.Replace("{Tab}", "\t");
-                str = str.Replace("{{", "{");
-                str = str.Replace("}}", "}");
-
-                _sourceCode = str;
+                // Markers and doubled braces are read in one pass from the left, so "{{NewLine}}"
+                // comes back as the text "{NewLine}". Newlines come back as Environment.NewLine,
+                // not as a bare LF.
+                _sourceCode = Regex.Replace(value, @"\{\{|\}\}|\{NewLine\}|\{Tab\}", m =>
+                    m.Value == "{NewLine}" ? Environment.NewLine : m.Value == "{Tab}" ? "\t" : m.Value.Substring(1));
             }
         }
 
