@@ -39,7 +39,7 @@ namespace EldeTor.Browser.Forms
 
         private void InitializeComponent()
         {
-            _languageLabel = new Label() { Location = new Point(12, 12), AutoSize = true };
+            _languageLabel = new Label() { Location = new Point(12, 4), AutoSize = true };
             _allowRunCheckBox = new CheckBox() { Text = "実行を許可する(&A)", Location = new Point(300, 8), AutoSize = true };
             _explanationTextBox = CreateTextBox(36, 40, false);
             _sourceCodeTextBox = CreateTextBox(100, 260, true);
@@ -60,7 +60,7 @@ namespace EldeTor.Browser.Forms
 
             this.Controls.AddRange(new Control[] {
                 _languageLabel, _allowRunCheckBox,
-                new Label() { Text = "説明", Location = new Point(12, 20), AutoSize = true }, _explanationTextBox,
+                new Label() { Text = "説明", Location = new Point(12, 21), AutoSize = true }, _explanationTextBox,
                 new Label() { Text = "ソースコード", Location = new Point(12, 84), AutoSize = true }, _sourceCodeTextBox,
                 new Label() { Text = "インポートする名前空間", Location = new Point(12, 368), AutoSize = true }, _importsNamespacesTextBox,
                 new Label() { Text = "参照アセンブリ", Location = new Point(306, 368), AutoSize = true }, _referencedAssembliesTextBox,
