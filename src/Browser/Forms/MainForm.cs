@@ -200,7 +200,10 @@ namespace EldeTor.Browser.Forms
                 {
                     graphics.CopyFromScreen(browser.PointToScreen(Point.Empty), Point.Empty, browser.Size);
                 }
-                bitmap.Save(path, ImageFormat.Png);
+                using (Stream stream = File.Create(path))
+                {
+                    bitmap.Save(stream, ImageFormat.Png);
+                }
             }
         }
     }
