@@ -35,6 +35,14 @@ namespace EldeTor.Tests
         }
 
         [Fact]
+        public void VisualBasicCompileErrorsAreListed()
+        {
+            _app.WriteAction("BrokenVb", "<ActionStart()> _\nPublic Sub Start()\n\tWriteLine(\nEnd Sub", ActionLanguageType.VisualBasic);
+            var ex = Assert.Throws<ActionCompileErrorException>(() => new ActionExecutor().Execute("BrokenVb"));
+            Assert.StartsWith("コンパイルに失敗しました。" + Environment.NewLine + "2 Errors:" + Environment.NewLine + "Expression expected.", ex.Message);
+        }
+
+        [Fact]
         public void ActionWithoutStartOrThatThrowsIsReported()
         {
             _app.WriteAction("NoStart", "public void Start()\n{\n}");

@@ -67,6 +67,18 @@ namespace EldeTor.Tests
         }
 
         [Fact]
+        public void VisualBasicActionReachesThePageThroughLateBinding()
+        {
+            _app.WriteAction("VisitVb", "<ActionStart()> _\nPublic Sub Start()\n"
+                + "\tNavigate(\"" + _server.Root + "\")\n"
+                + "\tCurrentTab.Document.getElementsByName(\"b\")(0).value = \"vb\"\n"
+                + "\tWriteLine(\"VB \" & CurrentTab.Document.getElementsByName(\"b\")(0).value & \" \" & Tabs.Count)\n"
+                + "End Sub", ActionLanguageType.VisualBasic);
+            new ActionExecutor().Execute("VisitVb");
+            Assert.Contains("VB vb 1" + Environment.NewLine, _app.ConsoleText());
+        }
+
+        [Fact]
         public void ElementsClickAndSubmitAsAPageDoes()
         {
             var tab = _app.OnUi(() => new Tab((TabBrowser)_app.Form.AppendNewTab(_server.Root).Controls[0]));
