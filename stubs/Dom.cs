@@ -177,6 +177,14 @@ namespace mshtml
             get { return _node.Name.ToUpperInvariant(); }
         }
 
+        /// <summary>
+        /// The FORM that holds this field, or null.
+        /// </summary>
+        public DomElement form
+        {
+            get { return _document.Wrap(_node.Ancestors("form").FirstOrDefault()); }
+        }
+
         public string innerText
         {
             get { return HtmlEntity.DeEntitize(_node.InnerText); }
@@ -227,8 +235,7 @@ namespace mshtml
                 }
                 else if ((_node.Name == "input" || _node.Name == "button") && (type == "submit" || type == "image"))
                 {
-                    HtmlNode form = _node.Ancestors("form").FirstOrDefault();
-                    if (form != null) _document.Wrap(form).Submit(this);
+                    if (form != null) form.Submit(this);
                 }
                 return true;
             });
@@ -301,8 +308,7 @@ namespace mshtml
                 {
                     if (e.KeyCode != Keys.Enter || box.Multiline) return;
                     e.SuppressKeyPress = true;
-                    HtmlNode form = _node.Ancestors("form").FirstOrDefault();
-                    if (_document.RaiseKeyPress(this, 13) && form != null) Later(() => _document.Wrap(form).submit());
+                    if (_document.RaiseKeyPress(this, 13) && form != null) Later(form.submit);
                 };
                 _control = box;
             }

@@ -50,6 +50,20 @@ namespace EldeTor.Tests
             Form.Invoke(action);
         }
 
+        /// <summary>
+        /// Leaves the first tab only.
+        /// </summary>
+        public void ResetTabs()
+        {
+            OnUi(() =>
+            {
+                while (Form.TabControl.TabPages.Count > 1)
+                {
+                    Form.TabControl.TabPages.RemoveAt(1);
+                }
+            });
+        }
+
         public string ConsoleText()
         {
             return OnUi(() => AllControls(Form).OfType<TextBox>().First(t => t.ReadOnly && t.Multiline).Text);

@@ -28,13 +28,7 @@ namespace EldeTor.Tests
 
         public void Dispose()
         {
-            _app.OnUi(() =>
-            {
-                while (_app.Form.TabControl.TabPages.Count > 1)
-                {
-                    _app.Form.TabControl.TabPages.RemoveAt(1);
-                }
-            });
+            _app.ResetTabs();
             _server.Dispose();
         }
 
