@@ -26,6 +26,7 @@ namespace EldeTor.Tests
             configuration.DownloadsPath = Path.Combine(Folder, "Downloads");
             configuration.SystemActionsPath = Path.Combine(Folder, "SystemActions");
             configuration.UserActionsPath = Path.Combine(Folder, "UserActions");
+            configuration.Save();
             Global.Configuration = configuration;
             var ready = new ManualResetEvent(false);
             _thread = new Thread(() =>

@@ -22,6 +22,7 @@ namespace EldeTor.Browser.Forms
         private Button _goButton;
         private ToolStripButton _newTabButton;
         private ToolStripButton _captureButton;
+        private ToolStripButton _settingsButton;
         private TextBox _searchTextBox;
         private ComboBox _searchComboBox;
         private Button _searchButton;
@@ -46,6 +47,7 @@ namespace EldeTor.Browser.Forms
             _goButton = new Button() { Text = "移動", Dock = DockStyle.Right, Width = 60 };
             _newTabButton = new ToolStripButton();
             _captureButton = new ToolStripButton("キャプチャ");
+            _settingsButton = new ToolStripButton("設定");
             _searchTextBox = new TextBox() { Dock = DockStyle.Right, Width = 160 };
             _searchComboBox = new ComboBox() { Dock = DockStyle.Right, Width = 120 };
             _searchButton = new Button() { Text = "検索", Dock = DockStyle.Right, Width = 60 };
@@ -69,6 +71,14 @@ namespace EldeTor.Browser.Forms
             _newTabButton.Text = "新しいタブ";
             _newTabButton.Click += (s, e) => NewTab();
             _captureButton.Click += (s, e) => CaptureCurrentTab();
+            _settingsButton.Click += (s, e) =>
+            {
+                using (var form = new ConfigurationForm())
+                {
+                    form.StartPosition = FormStartPosition.CenterParent;
+                    form.ShowDialog(this);
+                }
+            };
             _searchTextBox.KeyDown += (s, e) =>
             {
                 if (e.KeyCode != Keys.Enter) return;
@@ -78,7 +88,7 @@ namespace EldeTor.Browser.Forms
             _searchComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             _searchButton.Click += (s, e) => Search();
             _toolStrip.GripStyle = ToolStripGripStyle.Hidden;
-            _toolStrip.Items.AddRange(new ToolStripItem[] { _backButton, _forwardButton, _newTabButton, _captureButton });
+            _toolStrip.Items.AddRange(new ToolStripItem[] { _backButton, _forwardButton, _newTabButton, _captureButton, _settingsButton });
             _addressPanel.Dock = DockStyle.Top;
             _addressPanel.Height = 24;
             _addressPanel.Controls.AddRange(new Control[] { _addressTextBox, _goButton, _searchTextBox, _searchComboBox, _searchButton });
@@ -115,7 +125,21 @@ namespace EldeTor.Browser.Forms
             base.OnLoad(e);
             _panelSplit.SplitterDistance = Math.Max(0, _panelSplit.Width - 300);
             _consoleSplit.SplitterDistance = Math.Max(0, _consoleSplit.Height - 150);
+            ApplyConfiguration();
+            AppendNewTab(GetHomePage());
+        }
+
+        /// <summary>
+        /// 構成情報をタブ、検索の一覧とオートメーションパネルに反映します。
+        /// </summary>
+        public void ApplyConfiguration()
+        {
             _tabControl.Multiline = Global.Configuration.TabMultipleLine;
+            foreach (TabPage page in _tabControl.TabPages)
+            {
+                page.Text = GetTabTitle((TabBrowser)page.Controls[0]);
+            }
+            _searchComboBox.Items.Clear();
             foreach (SearchItem item in Global.Configuration.SearchItems)
             {
                 _searchComboBox.Items.Add(item.Text);
@@ -124,7 +148,7 @@ namespace EldeTor.Browser.Forms
             {
                 _searchComboBox.SelectedIndex = 0;
             }
-            AppendNewTab(GetHomePage());
+            _automationPanel.Reload();
         }
 
         /// <summary>

@@ -153,8 +153,9 @@ namespace EldeTor.Commons.Forms {
 
         private void CreateColumn() {
             // The first column holds the item object itself, and the rest of the class finds it by
-            // this name. Property columns therefore start at index 1.
-            dataGridView.Columns.Add("オブジェクト", 0, false);
+            // this name. Property columns therefore start at index 1. It is hidden; its width is
+            // the least that a column takes.
+            dataGridView.Columns.Add("オブジェクト", 5, false);
 
             foreach (EditGridColumn column in _columns) {
                 var col = new DataGridViewTextBoxColumn();
