@@ -46,9 +46,16 @@ namespace System.Windows.Forms
         public event WebBrowserDocumentCompletedEventHandler DocumentCompleted;
         public event CancelEventHandler NewWindow;
 
+        /// <summary>
+        /// An address without a scheme is taken as http.
+        /// </summary>
         public void Navigate(string urlString)
         {
-            Load(new Uri(urlString), null, true);
+            Uri url;
+            if (Uri.TryCreate(urlString, UriKind.Absolute, out url) || Uri.TryCreate("http://" + urlString, UriKind.Absolute, out url))
+            {
+                Load(url, null, true);
+            }
         }
 
         public bool GoBack()

@@ -31,6 +31,7 @@ namespace EldeTor.Browser.Forms
         private AdvancedTabControl _tabControl;
         private AutomationPanel _automationPanel;
         private TextBox _consoleTextBox;
+        private bool _isSelectingTab;
 
         public MainForm()
         {
@@ -45,7 +46,7 @@ namespace EldeTor.Browser.Forms
             _addressPanel = new Panel();
             _addressTextBox = new TextBox();
             _goButton = new Button() { Text = "移動", Dock = DockStyle.Right, Width = 60 };
-            _newTabButton = new ToolStripButton();
+            _newTabButton = new ToolStripButton("新しいタブ");
             _captureButton = new ToolStripButton("キャプチャ");
             _settingsButton = new ToolStripButton("設定");
             _searchTextBox = new TextBox() { Dock = DockStyle.Right, Width = 160 };
@@ -68,7 +69,6 @@ namespace EldeTor.Browser.Forms
                 NavigateCurrentTab(_addressTextBox.Text);
             };
             _goButton.Click += (s, e) => NavigateCurrentTab(_addressTextBox.Text);
-            _newTabButton.Text = "新しいタブ";
             _newTabButton.Click += (s, e) => NewTab();
             _captureButton.Click += (s, e) => CaptureCurrentTab();
             _settingsButton.Click += (s, e) =>
@@ -208,8 +208,6 @@ namespace EldeTor.Browser.Forms
             SearchItem item = Global.Configuration.SearchItems[_searchComboBox.SelectedIndex];
             NavigateCurrentTab(item.Url.Replace("{Keywords}", Uri.EscapeDataString(_searchTextBox.Text)));
         }
-
-        private bool _isSelectingTab;
 
         private void tabControl_Selected(object sender, TabControlEventArgs e)
         {
