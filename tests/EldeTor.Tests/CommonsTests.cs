@@ -144,8 +144,8 @@ namespace EldeTor.Tests
             using (var grid = new EditGrid())
             using (var selector = new FolderSelector())
             {
-                selector.Path = "/tmp";
-                Assert.Equal("/tmp", selector.Path);
+                Assert.Equal(2, grid.Controls.Count);
+                Assert.Equal(3, selector.Controls.Count);
             }
         }
     }
