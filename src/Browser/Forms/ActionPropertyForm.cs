@@ -83,6 +83,7 @@ namespace EldeTor.Browser.Forms
                 Location = new Point(12, top),
                 Size = new Size(576, height),
                 Multiline = multiline,
+                AcceptsReturn = multiline,
                 ScrollBars = multiline ? ScrollBars.Both : ScrollBars.None,
                 WordWrap = false
             };
