@@ -209,10 +209,16 @@ namespace mshtml
             get { return _node.Attributes.Select(a => new DomAttribute(a.Name, HtmlEntity.DeEntitize(a.Value))).ToList(); }
         }
 
+        /// <summary>
+        /// As the control does by default, href and src come back resolved against the page.
+        /// </summary>
         public object getAttribute(string strAttributeName, int lFlags = 0)
         {
             HtmlAttribute attribute = _node.Attributes[strAttributeName];
-            return attribute == null ? null : HtmlEntity.DeEntitize(attribute.Value);
+            if (attribute == null) return null;
+            string value = HtmlEntity.DeEntitize(attribute.Value);
+            Uri url;
+            return (attribute.Name == "href" || attribute.Name == "src") && Uri.TryCreate(_document.Uri, value, out url) ? url.AbsoluteUri : value;
         }
 
         /// <summary>

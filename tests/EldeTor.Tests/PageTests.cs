@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Web;
+using System.Windows.Forms;
 using EldeTor.Browser.Forms;
 using Xunit;
 
@@ -78,9 +79,9 @@ namespace EldeTor.Tests
             var tab = _app.OnUi(() => new Tab((TabBrowser)_app.Form.AppendNewTab(_server.Root).Controls[0]));
             Assert.True(tab.IsComplated);
             dynamic pictures = tab.GetElementByTagName("IMG", "class", "pic", 1);
-            Assert.Equal("/two.png", (string)pictures.getAttribute("src"));
+            Assert.Equal(_server.Root + "two.png", (string)pictures.getAttribute("src"));
             Assert.Null(tab.GetElementByTagName("IMG", "data-n", 2));
-            Assert.Equal("/one.png", ((dynamic)tab.GetElementByTagName("img")).getAttribute("src"));
+            Assert.Equal(_server.Root + "one.png", ((dynamic)tab.GetElementByTagName("img")).getAttribute("src"));
             tab.Document.getElementsByName("go")[0].click();
             Assert.Equal("Result +x", tab.Document.title);
             Assert.Contains("GET /result a=&b=x&go=Go", _server.Requests);
@@ -94,6 +95,26 @@ namespace EldeTor.Tests
             Assert.Equal("Second", _app.OnUi(() => _app.Form.TabControl.SelectedTab.Text));
             tab.Document.getElementsByTagName("A")[0].click();
             Assert.Equal(_server.Root + "second", tab.Document.url);
+        }
+
+        [Fact]
+        public void MiddleClickOpensARelativeLinkAndShiftSavesARelativeImage()
+        {
+            _server.Html("/dir/page2", q => "<html><head><title>Two</title></head><body><a href=\"page3\">three</a><img src=\"pic.png\"></body></html>");
+            _server.Html("/dir/page3", q => "<html><head><title>Three</title></head></html>");
+            _server.Bytes("/dir/pic.png", new byte[10]);
+            string saved = Path.Combine(ProjectUtility.GetDownloadsPath(), "pic.png");
+            string title = _app.OnUi(() =>
+            {
+                var browser = (TabBrowser)_app.Form.AppendNewTab(_server.Root + "dir/page2").Controls[0];
+                var document = (mshtml.DomDocument)browser.Document.DomDocument;
+                document.RaiseMouseDown(document.getElementsByTagName("A")[0], 4, Keys.None);
+                document.RaiseMouseDown(document.getElementsByTagName("IMG")[0], 4, Keys.Shift);
+                return _app.Form.TabControl.SelectedTab.Text;
+            });
+            Assert.Equal("Three", title);
+            Assert.Equal(10, new FileInfo(saved).Length);
+            File.Delete(saved);
         }
 
         [Fact]
