@@ -82,6 +82,11 @@ namespace EldeTor.Tests
             }
         }
 
+        public static ToolStripItem Item(ToolStrip strip, string text)
+        {
+            return strip.Items.Cast<ToolStripItem>().First(i => i.Text == text);
+        }
+
         /// <summary>
         /// Writes an action file into the user actions folder and returns its name.
         /// </summary>

@@ -26,8 +26,7 @@ namespace EldeTor.Tests
 
         private ToolStripItem Item(string text)
         {
-            ToolStrip strip = AppFixture.AllControls(_app.Form).OfType<ToolStrip>().First(s => s.Parent is AutomationPanel);
-            return strip.Items.Cast<ToolStripItem>().First(i => i.Text == text);
+            return AppFixture.Item(AppFixture.AllControls(_app.Form).OfType<ToolStrip>().First(s => s.Parent is AutomationPanel), text);
         }
 
         private TreeView Tree()

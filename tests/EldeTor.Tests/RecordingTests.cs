@@ -34,11 +34,6 @@ namespace EldeTor.Tests
             return AppFixture.AllControls(_app.Form).OfType<T>().First(match);
         }
 
-        private static ToolStripItem Item(ToolStrip strip, string text)
-        {
-            return strip.Items.Cast<ToolStripItem>().First(i => i.Text == text);
-        }
-
         [Fact]
         public void WhatAPersonDoesIsRecordedAndReplays()
         {
@@ -46,7 +41,7 @@ namespace EldeTor.Tests
             string source = _app.OnUi(() =>
             {
                 ToolStrip panelStrip = Find<ToolStrip>(s => s.Parent is AutomationPanel);
-                ((ToolStripDropDownButton)Item(panelStrip, "操作の記録")).DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "C#(&C)").PerformClick();
+                ((ToolStripDropDownButton)AppFixture.Item(panelStrip, "操作の記録")).DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "C#(&C)").PerformClick();
                 Find<TextBox>(t => t.Parent.Controls.OfType<Button>().Any(b => b.Text == "移動") && t.Dock == DockStyle.Fill).Text = _server.Root;
                 Find<Button>(b => b.Text == "移動").PerformClick();
                 TextBox field = Find<TextBox>(t => t.Parent is FlowLayoutPanel);
@@ -62,7 +57,7 @@ namespace EldeTor.Tests
             _app.OnUi(() =>
             {
                 ToolStrip mainStrip = Find<ToolStrip>(s => s.Parent == _app.Form);
-                Item(mainStrip, "新しいタブ").PerformClick();
+                AppFixture.Item(mainStrip, "新しいタブ").PerformClick();
                 _app.Form.TabControl.SelectedIndex = 0;
                 _app.Form.TabControl.RemoveTabPage(_app.Form.TabControl.TabPages[1]);
             });
@@ -70,7 +65,7 @@ namespace EldeTor.Tests
             source = _app.OnUi(() =>
             {
                 ToolStrip panelStrip = Find<ToolStrip>(s => s.Parent is AutomationPanel);
-                Item(panelStrip, "停止").PerformClick();
+                AppFixture.Item(panelStrip, "停止").PerformClick();
                 return ActionSettings.FromFile(System.IO.Path.Combine(userActions, "Record Action.xml")).SourceCode;
             });
             string[] steps = source.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Where(l => l.StartsWith("\t")).ToArray();
