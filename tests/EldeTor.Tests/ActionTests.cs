@@ -58,7 +58,7 @@ namespace EldeTor.Tests
         [InlineData("Click", "id1", null, null, 0, null, "CurrentTab.Document.getElementById(\"id1\").click();", "CurrentTab.Document.getElementById(\"id1\").click()")]
         [InlineData("Click", null, "q", null, 2, null, "CurrentTab.Document.getElementsByName(\"q\")[2].click();", "CurrentTab.Document.getElementsByName(\"q\")(2).click()")]
         [InlineData("Click", null, null, "A", 1, null, "CurrentTab.Document.getElementsByTagName(\"A\")[1].click();", "CurrentTab.Document.getElementsByTagName(\"A\")(1).click()")]
-        [InlineData("Type", "id1", null, null, 0, "a\\b", "CurrentTab.Document.getElementById(\"id1\").value = \"a\\\\b\";", "CurrentTab.Document.getElementById(\"id1\").value = \"a\\\\b\"")]
+        [InlineData("Type", "id1", null, null, 0, "say \"hi\" C:\\x\r\nnext", "CurrentTab.Document.getElementById(\"id1\").value = \"say \\\"hi\\\" C:\\\\x\\r\\nnext\";", "CurrentTab.Document.getElementById(\"id1\").value = \"say \"\"hi\"\" C:\\x\r\nnext\"")]
         [InlineData("Type", null, "q", null, 1, "v", "CurrentTab.Document.getElementsByName(\"q\")[1].value = \"v\";", "CurrentTab.Document.getElementsByName(\"q\")(1).value = \"v\"")]
         [InlineData("Type", null, null, null, 0, "v", ";", "")]
         [InlineData("Submit", null, null, null, 1, null, "CurrentTab.Document.getElementsByTagName(\"FORM\")[1].submit();", "CurrentTab.Document.getElementsByTagName(\"FORM\")(1).submit()")]

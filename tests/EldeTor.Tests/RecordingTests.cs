@@ -47,7 +47,7 @@ namespace EldeTor.Tests
                 TextBox field = Find<TextBox>(t => t.Parent is FlowLayoutPanel);
                 _app.Form.Activate();
                 field.Focus();
-                field.Text = "typed";
+                field.Text = "say \"hi\" C:\\x";
                 Button go = Find<Button>(b => b.Text == "Go");
                 go.Focus();
                 go.PerformClick();
@@ -72,7 +72,7 @@ namespace EldeTor.Tests
             Assert.StartsWith("\tNavigate(", steps[0]);
             Assert.Equal(new[] {
                 "\tNavigate(\"" + _server.Root + "\");", "\tWaitComplated();",
-                "\tCurrentTab.Document.getElementById(\"first\").value = \"typed\";",
+                "\tCurrentTab.Document.getElementById(\"first\").value = \"say \\\"hi\\\" C:\\\\x\";",
                 "\tCurrentTab.Document.getElementsByTagName(\"INPUT\")[3].click();", "\tWaitComplated();",
                 "\tNavigateNewTab(\"about:blank\");", "\tWaitComplated();",
                 "\tTabs[0].Select();",
@@ -80,7 +80,7 @@ namespace EldeTor.Tests
 
             _server.Requests.Clear();
             new ActionExecutor().Execute("Record Action");
-            Assert.Equal(new[] { "GET / ", "GET /result a=typed&b=&b=" }, _server.Requests);
+            Assert.Equal(new[] { "GET / ", "GET /result a=say+%22hi%22+C%3a%5cx&b=&b=" }, _server.Requests);
         }
 
         [Fact]

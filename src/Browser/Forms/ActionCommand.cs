@@ -139,9 +139,10 @@ namespace EldeTor.Browser.Forms
         /// </summary>
         public string GetString(string text, ActionLanguageType languageType)
         {
-            // text must not be null. Only backslashes are doubled before quoting, and languageType
-            // does not change the result. For example, C:\a becomes "C:\\a".
-            string t = text.Replace(@"\", @"\\");
+            // text must not be null. C# escapes backslashes, quotes and line breaks, so C:\a becomes
+            // "C:\\a"; Visual Basic has no backslash escapes and only doubles quotes.
+            string t = languageType == ActionLanguageType.VisualBasic ? text.Replace(@"""", @"""""")
+                : text.Replace(@"\", @"\\").Replace(@"""", @"\""").Replace("\r", @"\r").Replace("\n", @"\n");
             t = string.Format(@"""{0}""", t);
             return t;
         }
