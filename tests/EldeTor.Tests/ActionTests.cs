@@ -162,6 +162,10 @@ namespace EldeTor.Tests
             Assert.Throws<FileNotFoundException>(() => ApplicationInitialize.FromFile(initPath, false));
             ApplicationInitialize.FromFile(initPath, true);
             Assert.Equal(@"{ApplicationData}\EldeTor\Arkblue\1.0\Configuration.xml", ApplicationInitialize.FromFile(initPath, false).ConfigurationPath);
+
+            string actionPath = Path.Combine(_dir, "New Action.xml");
+            Assert.Null(ActionSettings.FromFile(actionPath, true).SourceCode);
+            Assert.Null(ActionSettings.FromFile(actionPath).SourceCode);
         }
 
         [Fact]

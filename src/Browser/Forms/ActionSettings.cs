@@ -44,10 +44,11 @@ namespace EldeTor.Browser.Forms
         {
             // Braces are doubled first, so braces in the source cannot be mistaken for the
             // {NewLine} and {Tab} markers. CR is dropped, so "a\r\n\tb{" becomes
-            // "a{NewLine}{Tab}b{{".
+            // "a{NewLine}{Tab}b{{". A null source stays null, so no element is written.
             get
             {
                 string str = _sourceCode;
+                if (str == null) return null;
                 str = str.Replace("{", "{{");
                 str = str.Replace("}", "}}");
 
