@@ -134,8 +134,11 @@ namespace EldeTor.Tests
             var ex = Assert.Throws<Downloader.DownloadCancelException>(() => Downloader.Download(_server.Root + "file.bin", Path.Combine(_app.Folder, "small.bin"), 3));
             Assert.Equal("ファイルサイズを指定したサイズより小さいため保存を中止します。", ex.Message);
             Assert.Equal(new[] { "given.bin" }, Array.ConvertAll(Directory.GetFiles(_app.Folder, "*.bin"), Path.GetFileName));
+            Assert.Equal(DownloaderType.MSXML, Global.Configuration.DownloaderType);
             var wrapped = Assert.Throws<ActionException>(() => new ActionBase().Download(_server.Root + "missing"));
             Assert.Equal("ダウンロードに失敗しました。", wrapped.Message);
+            Assert.Equal("404 Not Found", wrapped.InnerException.Message);
+            Assert.False(File.Exists(Path.Combine(downloads, "missing")));
         }
     }
 }

@@ -57,6 +57,11 @@ namespace EldeTor.Browser.Forms
                 // the whole response has arrived and responseBody can be read.
                 xmlRequest.open("GET", url, false, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
                 xmlRequest.send(System.Reflection.Missing.Value);
+                // An error status fails the download, as WebClient does, so no error page is saved.
+                if (xmlRequest.status >= 400)
+                {
+                    throw new WebException(xmlRequest.status + " " + xmlRequest.statusText, WebExceptionStatus.ProtocolError);
+                }
                 // The body is read as raw bytes and written unchanged. WriteAllBytes creates the
                 // file or overwrites it.
                 byte[] serverResponse = (byte[])xmlRequest.responseBody;
