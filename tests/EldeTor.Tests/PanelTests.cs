@@ -107,6 +107,42 @@ namespace EldeTor.Tests
         }
 
         [Fact]
+        public void EnterRunsAnActionButNotWhileRecording()
+        {
+            string path = Path.Combine(ProjectUtility.GetUserActionsDirectory(), _app.WriteAction("Quiet", "[ActionStart]\npublic void Start()\n{\n}") + ".xml");
+            string started = "アクション 'Quiet' を実行します。";
+            string[] recording = _app.OnUi(() =>
+            {
+                Item("更新").PerformClick();
+                TreeView tree = Tree();
+                ((ToolStripDropDownButton)Item("操作の記録")).DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "C#(&C)").PerformClick();
+                tree.SelectedNode = tree.Nodes["UserActions"].Nodes["Quiet"];
+                PressEnter(tree);
+                string console = _app.ConsoleText();
+                Item("停止").PerformClick();
+                string recordedPath = ((ActionSettings)tree.SelectedNode.Tag).FilePath;
+                tree.SelectedNode = tree.Nodes["UserActions"].Nodes["Quiet"];
+                PressEnter(tree);
+                return new[] { console, recordedPath };
+            });
+            string done = "アクション 'Quiet' の実行が完了しました。";
+            for (int wait = 0; wait < 100 && !_app.ConsoleText().Contains(done); wait++)
+            {
+                Thread.Sleep(100);
+            }
+            File.Delete(recording[1]);
+            File.Delete(path);
+            _app.OnUi(() => Item("更新").PerformClick());
+            Assert.DoesNotContain(started, recording[0]);
+            Assert.Contains(started + Environment.NewLine + done, _app.ConsoleText());
+        }
+
+        private static void PressEnter(TreeView tree)
+        {
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { new KeyEventArgs(Keys.Return) });
+        }
+
+        [Fact]
         public void SystemActionIsReadOnlyUnlessSystemActionsMayBeEdited()
         {
             var settings = new ActionSettings() { SourceCode = "[ActionStart]\npublic void Start()\n{\n}" };

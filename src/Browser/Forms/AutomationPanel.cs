@@ -263,7 +263,7 @@ namespace EldeTor.Browser.Forms
 
         private void ActionRun()
         {
-            if (_runningThread != null)
+            if (_runningThread != null || _isRecording)
             {
                 return;
             }
@@ -336,8 +336,9 @@ namespace EldeTor.Browser.Forms
                     finally
                     {
                         // This runs on every exit path, including abort, so the Run button becomes
-                        // enabled again; the RefleshEnabled call is marshalled to the UI thread.
-                        _runningThread = null;
+                        // enabled again; the RefleshEnabled call is marshalled to the UI thread. The
+                        // field is cleared only while it still holds this thread, not a newer run.
+                        Interlocked.CompareExchange(ref _runningThread, null, Thread.CurrentThread);
                         Global.MainForm.Invoke(new Action(() =>
                         {
                             this.RefleshEnabled();
@@ -345,11 +346,10 @@ namespace EldeTor.Browser.Forms
                     }
 
                 });
-            // The thread is started before _runningThread is assigned. A very short action can
-            // therefore reach its finally block first, and then this assignment stores a thread
-            // that has already finished.
-            thread.Start();
+            // _runningThread is assigned before the thread starts, so even a very short action
+            // clears it in its finally block.
             _runningThread = thread;
+            thread.Start();
             this.RefleshEnabled();
         }
 
@@ -359,7 +359,7 @@ namespace EldeTor.Browser.Forms
             {
                 // Abort raises ThreadAbortException inside the worker. The field is cleared here
                 // at once, so the panel treats the run as stopped before the worker's finally
-                // block has run.
+                // block has run; that block leaves a newer run's thread in place.
                 _runningThread.Abort();
                 _runningThread = null;
                 return;
@@ -457,6 +457,7 @@ namespace EldeTor.Browser.Forms
                     node.SelectedImageKey = "code";
                 }
             }
+            form.Dispose();
         }
 
         private void ActionRename()
