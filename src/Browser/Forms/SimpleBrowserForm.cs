@@ -200,6 +200,8 @@ namespace EldeTor.Browser.Forms
                     menuItem.Text = "右側すべてを閉じる(&R)";
                     menuItem.Click += new EventHandler(DeleteRightTab_Click);
                     contextMenu.Items.Add(menuItem);
+                    // The menu is disposed once it has closed and its Click has run.
+                    contextMenu.Closed += (s, e2) => BeginInvoke(new Action(contextMenu.Dispose));
                     // The point is already in client coordinates, which matches Show with this
                     // control.
                     contextMenu.Show(this, point);
