@@ -281,7 +281,7 @@ namespace EldeTor.Commons
                 {
                     if (s.IndexOf("URL=") == 0)
                     {
-                        return s.Replace("URL=", string.Empty);
+                        return s.Substring("URL=".Length);
                     }
                 }
             }

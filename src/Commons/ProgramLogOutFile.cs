@@ -179,7 +179,8 @@ namespace EldeTor.Commons
         /// </summary>
         public void Dispose()
         {
-            Flush();
+            // The buffer belongs to the logger thread, so this flush runs there too.
+            Dispatcher.Invoke(new Action(Flush));
             // Shutdown raises ShutdownStarted, which flushes once more on the logger thread before
             // the loop ends.
             Shutdown();         // スレッドを停止させます。

@@ -107,8 +107,8 @@ namespace EldeTor.Commons {
             string text = File.ReadAllText(path);
 
             obj = FromXml(text);
-            // This sets the path on the freshly read object, not on this instance; it carries over
-            // only if CopyToThis copies it.
+            // This sets the path on the freshly read object; LoadXml() carries it over to this
+            // instance.
             obj._currentFile = path;
             return obj;
         }
@@ -117,6 +117,7 @@ namespace EldeTor.Commons {
             SerializableObject src = LoadXml(_filePath);
             if (src != null) {
                 CopyToThis(src);
+                _currentFile = src._currentFile;
             }
         }
     }

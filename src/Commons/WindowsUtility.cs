@@ -12,11 +12,13 @@ namespace EldeTor.Commons
         /// </summary>
         public static string GetIEHomePage()
         {
-            // Opened read-only. If the key is absent, OpenSubKey returns null and the next line
-            // throws.
-            RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Explorer\Main", false);
-            // Returns null when the "Start Page" value is not set.
-            return (string)key.GetValue("Start Page");
+            // Opened read-only and closed on return. If the key is absent, OpenSubKey returns null
+            // and GetValue throws.
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Explorer\Main", false))
+            {
+                // Returns null when the "Start Page" value is not set.
+                return (string)key.GetValue("Start Page");
+            }
         }
 
 

@@ -54,6 +54,7 @@ namespace EldeTor.Commons.Forms
             {
                 this.pathTextBox.Text = dialog.SelectedPath;
             }
+            dialog.Dispose();
         }
     }
 }
