@@ -91,10 +91,7 @@ namespace EldeTor.Tests
             Assert.Equal("コンパイルに成功しました。", compileResult);
             Assert.True(File.Exists(path));
             string done = "アクション 'Panel Action' の実行が完了しました。";
-            for (int wait = 0; wait < 100 && !_app.ConsoleText().Contains(done); wait++)
-            {
-                Thread.Sleep(100);
-            }
+            WaitForConsole(done);
             Assert.Contains("from the panel" + Environment.NewLine + "on a new line" + Environment.NewLine + done, _app.ConsoleText());
             bool listed = _app.OnUi(() =>
             {
@@ -126,15 +123,23 @@ namespace EldeTor.Tests
                 return new[] { console, recordedPath };
             });
             string done = "アクション 'Quiet' の実行が完了しました。";
-            for (int wait = 0; wait < 100 && !_app.ConsoleText().Contains(done); wait++)
-            {
-                Thread.Sleep(100);
-            }
+            WaitForConsole(done);
             File.Delete(recording[1]);
             File.Delete(path);
             _app.OnUi(() => Item("更新").PerformClick());
             Assert.DoesNotContain(started, recording[0]);
             Assert.Contains(started + Environment.NewLine + done, _app.ConsoleText());
+        }
+
+        /// <summary>
+        /// Waits up to ten seconds for the text to reach the console, as a run's worker writes it.
+        /// </summary>
+        private void WaitForConsole(string text)
+        {
+            for (int wait = 0; wait < 100 && !_app.ConsoleText().Contains(text); wait++)
+            {
+                Thread.Sleep(100);
+            }
         }
 
         private static void PressEnter(TreeView tree)
