@@ -135,8 +135,8 @@ namespace EldeTor.Commons
         /// After 5 failed flushes in a row the buffer is discarded. At one Tick a second, that is
         /// about 5 seconds of failures. Until then the text keeps piling up.
         /// </summary>
-        int retrayCount = 0;
-        int retrayMax = 5;
+        int retryCount = 0;
+        int retryMax = 5;
         private void Flush()
         {
             try
@@ -147,16 +147,16 @@ namespace EldeTor.Commons
                     // the new day's file.
                     File.AppendAllText(this.Path, _buffer.ToString(), _encoding);
                     _buffer.Clear();
-                    retrayCount = 0;
+                    retryCount = 0;
                 }
             }
             catch
             {
-                retrayCount++;
-                if (retrayCount >= retrayMax)
+                retryCount++;
+                if (retryCount >= retryMax)
                 {
                     _buffer.Clear();
-                    retrayCount = 0;
+                    retryCount = 0;
                 }
             }
         }

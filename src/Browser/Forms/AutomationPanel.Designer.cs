@@ -34,7 +34,7 @@ namespace EldeTor.Browser.Forms
             this.renameToolStripButton = new System.Windows.Forms.ToolStripButton();
             this.propertyToolStripButton = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator5 = new System.Windows.Forms.ToolStripSeparator();
-            this.refleshToolStripButton = new System.Windows.Forms.ToolStripButton();
+            this.refreshToolStripButton = new System.Windows.Forms.ToolStripButton();
             this.treeView = new System.Windows.Forms.TreeView();
             this.imageList = new System.Windows.Forms.ImageList(this.components);
             this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
@@ -69,7 +69,7 @@ namespace EldeTor.Browser.Forms
             this.renameToolStripButton,
             this.propertyToolStripButton,
             this.toolStripSeparator5,
-            this.refleshToolStripButton});
+            this.refreshToolStripButton});
             this.toolStrip.Location = new System.Drawing.Point(0, 0);
             this.toolStrip.Name = "toolStrip";
             this.toolStrip.Size = new System.Drawing.Size(356, 25);
@@ -197,15 +197,15 @@ namespace EldeTor.Browser.Forms
             this.toolStripSeparator5.Name = "toolStripSeparator5";
             this.toolStripSeparator5.Size = new System.Drawing.Size(6, 25);
             // 
-            // refleshToolStripButton
+            // refreshToolStripButton
             // 
-            this.refleshToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.refleshToolStripButton.Image = ((System.Drawing.Image)(resources.GetObject("refleshToolStripButton.Image")));
-            this.refleshToolStripButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.refleshToolStripButton.Name = "refleshToolStripButton";
-            this.refleshToolStripButton.Size = new System.Drawing.Size(23, 22);
-            this.refleshToolStripButton.Text = "更新";
-            this.refleshToolStripButton.Click += new System.EventHandler(this.refleshToolStripButton_Click);
+            this.refreshToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.refreshToolStripButton.Image = ((System.Drawing.Image)(resources.GetObject("refreshToolStripButton.Image")));
+            this.refreshToolStripButton.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.refreshToolStripButton.Name = "refreshToolStripButton";
+            this.refreshToolStripButton.Size = new System.Drawing.Size(23, 22);
+            this.refreshToolStripButton.Text = "更新";
+            this.refreshToolStripButton.Click += new System.EventHandler(this.refreshToolStripButton_Click);
             // 
             // treeView
             // 
@@ -379,7 +379,7 @@ namespace EldeTor.Browser.Forms
         private System.Windows.Forms.ToolStripButton propertyToolStripButton;
         private System.Windows.Forms.ToolStripButton renameToolStripButton;
         private System.Windows.Forms.ToolStripButton removeToolStripButton;
-        private System.Windows.Forms.ToolStripButton refleshToolStripButton;
+        private System.Windows.Forms.ToolStripButton refreshToolStripButton;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator4;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip;

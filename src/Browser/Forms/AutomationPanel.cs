@@ -12,7 +12,7 @@ namespace EldeTor.Browser.Forms
         #region "Variables"
 
         private TreeNode _systemActionsNode;
-        private TreeNode _UserActionsNode;
+        private TreeNode _userActionsNode;
         private Thread _runningThread;
         private bool _isRecording;
         private ActionLanguageType _actionLanguageType;
@@ -62,17 +62,17 @@ namespace EldeTor.Browser.Forms
                 AppendAction(filePath, _systemActionsNode);
             }
 
-            _UserActionsNode = this.treeView.Nodes.Add("UserActions", "ユーザーアクション", "folder", "folder");
+            _userActionsNode = this.treeView.Nodes.Add("UserActions", "ユーザーアクション", "folder", "folder");
             string userActionsDirectoryPath = ProjectUtility.GetUserActionsDirectory();
             foreach (string filePath in Directory.GetFiles(userActionsDirectoryPath, "*.xml"))
             {
-                AppendAction(filePath, _UserActionsNode);
+                AppendAction(filePath, _userActionsNode);
             }
 
-            // Nodes are added in file system order. RefleshEnabled runs last because Clear emptied
+            // Nodes are added in file system order. RefreshEnabled runs last because Clear emptied
             // the selection.
             this.treeView.ExpandAll();
-            this.RefleshEnabled();
+            this.RefreshEnabled();
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace EldeTor.Browser.Forms
         private ActionType GetActionType()
         {
             TreeNode rootNode = this.treeView.SelectedNode;
-            if (rootNode.Parent == _systemActionsNode || rootNode.Parent == _UserActionsNode)
+            if (rootNode.Parent == _systemActionsNode || rootNode.Parent == _userActionsNode)
             {
                 rootNode = rootNode.Parent;
             }
@@ -94,7 +94,7 @@ namespace EldeTor.Browser.Forms
             {
                 actionType = ActionType.System;
             }
-            else if (rootNode == _UserActionsNode)
+            else if (rootNode == _userActionsNode)
             {
                 actionType = ActionType.Custom;
             }
@@ -106,7 +106,7 @@ namespace EldeTor.Browser.Forms
         /// selection, the running thread and the recording state. It must be called after any
         /// change to these; the worker thread calls it through Invoke.
         /// </summary>
-        private void RefleshEnabled()
+        private void RefreshEnabled()
         {
             TreeNode node = this.treeView.SelectedNode;
 
@@ -256,7 +256,7 @@ namespace EldeTor.Browser.Forms
             this.ActionRemove();
         }
 
-        private void refleshToolStripButton_Click(object sender, EventArgs e)
+        private void refreshToolStripButton_Click(object sender, EventArgs e)
         {
             this.Reload();
         }
@@ -272,7 +272,7 @@ namespace EldeTor.Browser.Forms
             {
                 return;
             }
-            if (node == _UserActionsNode || node == _systemActionsNode)
+            if (node == _userActionsNode || node == _systemActionsNode)
             {
                 return;
             }
@@ -336,12 +336,12 @@ namespace EldeTor.Browser.Forms
                     finally
                     {
                         // This runs on every exit path, including abort, so the Run button becomes
-                        // enabled again; the RefleshEnabled call is marshalled to the UI thread. The
+                        // enabled again; the RefreshEnabled call is marshalled to the UI thread. The
                         // field is cleared only while it still holds this thread, not a newer run.
                         Interlocked.CompareExchange(ref _runningThread, null, Thread.CurrentThread);
                         Global.MainForm.Invoke(new Action(() =>
                         {
-                            this.RefleshEnabled();
+                            this.RefreshEnabled();
                         }));
                     }
 
@@ -350,7 +350,7 @@ namespace EldeTor.Browser.Forms
             // clears it in its finally block.
             _runningThread = thread;
             thread.Start();
-            this.RefleshEnabled();
+            this.RefreshEnabled();
         }
 
         private void ActionStop()
@@ -364,7 +364,7 @@ namespace EldeTor.Browser.Forms
                 _runningThread = null;
                 return;
             }
-            // Running and recording exclude each other through RefleshEnabled and the guards, so
+            // Running and recording exclude each other through RefreshEnabled and the guards, so
             // Stop ends whichever of the two is active.
             if (_isRecording)
             {
@@ -384,11 +384,11 @@ namespace EldeTor.Browser.Forms
                                                 source, _actionLanguageType);
                 if (recordedActionPath != null)
                 {
-                    TreeNode node = this.AppendAction(recordedActionPath, _UserActionsNode);
+                    TreeNode node = this.AppendAction(recordedActionPath, _userActionsNode);
                     this.treeView.SelectedNode = node;
                 }
 
-                this.RefleshEnabled();
+                this.RefreshEnabled();
             }
         }
 
@@ -413,7 +413,7 @@ namespace EldeTor.Browser.Forms
             }
             catch { }
 
-            this.RefleshEnabled();
+            this.RefreshEnabled();
         }
 
         private void ActionProperty()
@@ -427,7 +427,7 @@ namespace EldeTor.Browser.Forms
             {
                 return;
             }
-            if (node == _UserActionsNode || node == _systemActionsNode)
+            if (node == _userActionsNode || node == _systemActionsNode)
             {
                 return;
             }
@@ -495,7 +495,7 @@ namespace EldeTor.Browser.Forms
             TreeNode rootNode = this.treeView.SelectedNode;
             // system / user actions フォルダ内に今つくろうとしていた場合
             // system / user actions をルートにして作る。
-            if (rootNode.Parent == _systemActionsNode || rootNode.Parent == _UserActionsNode)
+            if (rootNode.Parent == _systemActionsNode || rootNode.Parent == _userActionsNode)
             {
                 rootNode = rootNode.Parent;
             }
@@ -503,7 +503,7 @@ namespace EldeTor.Browser.Forms
             {
                 saveFolder = ProjectUtility.GetSystemActionsDirectory();
             }
-            else if (rootNode == _UserActionsNode)
+            else if (rootNode == _userActionsNode)
             {
                 saveFolder = ProjectUtility.GetUserActionsDirectory();
             }
@@ -535,7 +535,7 @@ namespace EldeTor.Browser.Forms
             TreeNode node = this.treeView.SelectedNode;
             // Root folder nodes cannot be deleted. If nothing is selected, GetActionType above has
             // already thrown.
-            if (node == _UserActionsNode || node == _systemActionsNode)
+            if (node == _userActionsNode || node == _systemActionsNode)
             {
                 return;
             }
@@ -682,7 +682,7 @@ namespace EldeTor.Browser.Forms
             {
                 e.CancelEdit = true;
             }
-            if (e.Node == _UserActionsNode || e.Node == _systemActionsNode)
+            if (e.Node == _userActionsNode || e.Node == _systemActionsNode)
             {
                 e.CancelEdit = true;
             }
@@ -788,7 +788,7 @@ namespace EldeTor.Browser.Forms
 
         private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            this.RefleshEnabled();
+            this.RefreshEnabled();
         }
 
         private void treeView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)

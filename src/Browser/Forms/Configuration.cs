@@ -22,10 +22,10 @@ namespace EldeTor.Browser.Forms {
             set { _systemActionsPath = value; }
         }
 
-        private string _UserActionsPath = @"{ApplicationData}\EldeTor\Arkblue\1.0\UserActions";
+        private string _userActionsPath = @"{ApplicationData}\EldeTor\Arkblue\1.0\UserActions";
         public string UserActionsPath {
-            get { return _UserActionsPath; }
-            set { _UserActionsPath = value; }
+            get { return _userActionsPath; }
+            set { _userActionsPath = value; }
         }
 
         private DownloaderType _downloaderType = DownloaderType.MSXML;

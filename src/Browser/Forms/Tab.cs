@@ -58,8 +58,8 @@ namespace EldeTor.Browser.Forms
 					try
 					{
 						object document = _browser.Document.DomDocument;
-						mshtml.IHTMLWindow2 hWnd = (mshtml.IHTMLWindow2)((dynamic)document).parentWindow;
-						history = (mshtml.HTMLHistory)hWnd.history;
+						mshtml.IHTMLWindow2 window = (mshtml.IHTMLWindow2)((dynamic)document).parentWindow;
+						history = (mshtml.HTMLHistory)window.history;
 					}
 					catch
 					{

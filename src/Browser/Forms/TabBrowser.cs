@@ -12,21 +12,21 @@ namespace EldeTor.Browser.Forms
         /// Holds the event interface for the top-level document. This class keeps no lifetime rules
         /// for it.
         /// </summary>
-        private HTMLDocumentEvents2_Event _iEvent;
+        private HTMLDocumentEvents2_Event _htmlDocumentEvent;
         public HTMLDocumentEvents2_Event HTMLDocumentEvent
         {
-            get { return _iEvent; }
-            set { this._iEvent = value; }
+            get { return _htmlDocumentEvent; }
+            set { this._htmlDocumentEvent = value; }
         }
 
-        private List<HTMLDocumentEvents2_Event> _iEventFrames = new List<HTMLDocumentEvents2_Event>();
+        private List<HTMLDocumentEvents2_Event> _htmlDocumentEventFrames = new List<HTMLDocumentEvents2_Event>();
         /// <summary>
         /// フレームのHTMLDocumentEvents2_Eventを取得します
         /// </summary>
         public List<HTMLDocumentEvents2_Event> HTMLDocumentEventFrames
         {
             // The list is created once and has no setter, so callers fill and clear it in place.
-            get { return this._iEventFrames; }
+            get { return this._htmlDocumentEventFrames; }
         }
     }
 }

@@ -8,16 +8,16 @@ namespace EldeTor.Browser.Forms
     /// </summary>
     public class WebBrowserExtendedNavigatingEventArgs : CancelEventArgs
     {
-        private string _Url;
-        private string _Frame;
+        private string _url;
+        private string _frame;
 
-        public string Url { get { return _Url; } }
-        public string Frame { get { return _Frame; } }
+        public string Url { get { return _url; } }
+        public string Frame { get { return _frame; } }
 
         public WebBrowserExtendedNavigatingEventArgs(string url, string frame)
         {
-            this._Url = url;
-            this._Frame = frame;
+            this._url = url;
+            this._frame = frame;
         }
     }
 }

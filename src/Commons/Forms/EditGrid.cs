@@ -126,13 +126,13 @@ namespace EldeTor.Commons.Forms {
 
             PropertyInfo[] properties = _itemType.GetProperties();
             foreach (PropertyInfo property in properties) {
-                var author = Attribute.GetCustomAttribute(property, typeof(EditGridItemAttribute)) as EditGridItemAttribute;
-                if (author != null) {
+                var attribute = Attribute.GetCustomAttribute(property, typeof(EditGridItemAttribute)) as EditGridItemAttribute;
+                if (attribute != null) {
                     var col = new EditGridColumn();
                     col.PropertyInfo = property;
-                    col.Attribute = author;
-                    col.ColumnName = author.Name;
-                    col.ColumnText = author.Name;
+                    col.Attribute = attribute;
+                    col.ColumnName = attribute.Name;
+                    col.ColumnText = attribute.Name;
                     _columns.Add(col);
                 }
             }
