@@ -1,10 +1,5 @@
-using EldeTor;
-using EldeTor.Browser;
 using System;
-using System.Linq.Expressions;
 using System.Windows.Forms;
-using System.Web;
-using Microsoft.CSharp.RuntimeBinder;
 namespace EldeTor.Browser.Forms
 {
 	/// <summary>
@@ -34,7 +29,7 @@ namespace EldeTor.Browser.Forms
 				object domDocument = null;
 				// Browser members are read on the main form's thread through Invoke; any failure
 				// leaves null, so callers get null rather than an exception.
-				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+				Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
@@ -53,13 +48,13 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				mshtml.HTMLHistory history = null;
-				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+				Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
 						object document = _browser.Document.DomDocument;
 						mshtml.IHTMLWindow2 window = (mshtml.IHTMLWindow2)((dynamic)document).parentWindow;
-						history = (mshtml.HTMLHistory)window.history;
+						history = window.history;
 					}
 					catch
 					{
@@ -74,7 +69,7 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				object domWindow = null;
-				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+				Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
@@ -115,12 +110,12 @@ namespace EldeTor.Browser.Forms
 
 		public void Close()
 		{
-			global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+			Global.MainForm.Invoke(new Action(() =>
 			{
 				try
 				{
 					var tabPage = _browser.Parent as TabPage;
-					global::EldeTor.Browser.Forms.Global.MainForm.TabControl.RemoveTabPage(tabPage);
+					Global.MainForm.TabControl.RemoveTabPage(tabPage);
 					// Later calls on this tab hit a null browser inside their try blocks and
 					// quietly do nothing or return null or false.
 					_browser = null;
@@ -133,12 +128,12 @@ namespace EldeTor.Browser.Forms
 
 		public void Select()
 		{
-			global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+			Global.MainForm.Invoke(new Action(() =>
 			{
 				try
 				{
 					var tabPage = _browser.Parent as TabPage;
-					global::EldeTor.Browser.Forms.Global.MainForm.TabControl.SelectedTab = tabPage;
+					Global.MainForm.TabControl.SelectedTab = tabPage;
 				}
 				catch
 				{
@@ -148,7 +143,7 @@ namespace EldeTor.Browser.Forms
 
 		public void Navigate(string url, bool waitComplated = true)
 		{
-			global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+			Global.MainForm.Invoke(new Action(() =>
 			{
 				try
 				{
@@ -158,14 +153,14 @@ namespace EldeTor.Browser.Forms
 				{
 				}
 			}));
-			if (waitComplated == true)
+			if (waitComplated)
 			{
 				// Polls every 100 ms up to 1000 times, about 100 seconds, then returns whether or
 				// not loading has finished.
 				for (int i = 0; i < 1000; ++i)
 				{
 					System.Threading.Thread.Sleep(100);
-					if (IsComplated == true)
+					if (IsComplated)
 					{
 						break;
 					}
@@ -178,11 +173,11 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				TabBrowser tb = null;
-				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+				Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
-						tb = global::EldeTor.Browser.Forms.Global.MainForm.GetRightTabBrowser(_browser);
+						tb = Global.MainForm.GetRightTabBrowser(_browser);
 					}
 					catch
 					{
@@ -204,11 +199,11 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				TabBrowser tb = null;
-				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+				Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
-						tb = global::EldeTor.Browser.Forms.Global.MainForm.GetLeftTabBrowser(_browser);
+						tb = Global.MainForm.GetLeftTabBrowser(_browser);
 					}
 					catch
 					{
@@ -230,13 +225,13 @@ namespace EldeTor.Browser.Forms
 			get
 			{
 				bool isComplated = false;
-				global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+				Global.MainForm.Invoke(new Action(() =>
 				{
 					try
 					{
 						// Counts as complete only when the browser is idle and has a document; any
 						// exception reads as not complete.
-						if (_browser.IsBusy == false && _browser.Document != null)
+						if (!_browser.IsBusy && _browser.Document != null)
 						{
 							isComplated = true;
 						}
@@ -258,7 +253,7 @@ namespace EldeTor.Browser.Forms
 			for (int i = 0; i < 1000; ++i)
 			{
 				System.Threading.Thread.Sleep(100);
-				if (IsComplated == true)
+				if (IsComplated)
 				{
 					break;
 				}
@@ -267,11 +262,11 @@ namespace EldeTor.Browser.Forms
 
 		public void Capture(string path = null)
 		{
-			global::EldeTor.Browser.Forms.Global.MainForm.Invoke(new Action(() =>
+			Global.MainForm.Invoke(new Action(() =>
 			{
 				try
 				{
-					global::EldeTor.Browser.Forms.Global.MainForm.ActionCapture(_browser, path);
+					Global.MainForm.ActionCapture(_browser, path);
 				}
 				catch
 				{
@@ -292,7 +287,7 @@ namespace EldeTor.Browser.Forms
 		{
 			try
 			{
-				dynamic elements = ((dynamic)Document).getElementsByTagName(tagName);
+				dynamic elements = Document.getElementsByTagName(tagName);
 				int i = 0;
 				// The index counts only elements whose attribute matches, e.g. index 1 returns the
 				// second match, not the second tag.
@@ -329,7 +324,7 @@ namespace EldeTor.Browser.Forms
 		{
 			try
 			{
-				dynamic elements = ((dynamic)Document).getElementsByTagName(tagName);
+				dynamic elements = Document.getElementsByTagName(tagName);
 				return elements[index];
 			}
 			catch
@@ -341,7 +336,7 @@ namespace EldeTor.Browser.Forms
 		public bool Equals(Tab other)
 		{
 			// Throws when other is null; the == operator checks for null before reaching here.
-			return (object)this.Browser == (object)other.Browser;
+			return this.Browser == other.Browser;
 		}
 
 		public override bool Equals(object obj)
