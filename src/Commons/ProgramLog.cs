@@ -265,8 +265,7 @@ namespace EldeTor.Commons
             {
                 if (logOut is IDisposable)
                 {
-                    var dis = (IDisposable)logOut;
-                    dis.Dispose();
+                    ((IDisposable)logOut).Dispose();
                 }
             }
         }

@@ -69,7 +69,7 @@ namespace EldeTor.Browser.Forms
             }
             else if (CommandName == "WaitComplated")
             {
-                result = string.Format("WaitComplated()");
+                result = "WaitComplated()";
             }
 
             else if (CommandName == "SelectTabFromIndex")
@@ -114,15 +114,15 @@ namespace EldeTor.Browser.Forms
             }
             else if (CommandName == "Capture")
             {
-                result = string.Format("CurrentTab.Capture()");
+                result = "CurrentTab.Capture()";
             }
             else if (CommandName == "GoBack")
             {
-                result = string.Format("CurrentTab.GoBack()");
+                result = "CurrentTab.GoBack()";
             }
             else if (CommandName == "GoForward")
             {
-                result = string.Format("CurrentTab.GoForward()");
+                result = "CurrentTab.GoForward()";
             }
             else if (CommandName == "Sleep")
             {

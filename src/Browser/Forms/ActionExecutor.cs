@@ -208,10 +208,9 @@ namespace EldeTor.Browser.Forms
             //エラーが合った場合の処理
             if (results.Errors.HasErrors)
             {
-                var errText = "";
                 // With two errors the text reads "2 Errors:" followed by each error on its own
                 // line.
-                errText = results.Errors.Count.ToString() + " Errors:";
+                var errText = results.Errors.Count.ToString() + " Errors:";
                 for (int x = 0; x < results.Errors.Count; x++)
                 {
                     errText = errText + Environment.NewLine + results.Errors[x].ErrorText;

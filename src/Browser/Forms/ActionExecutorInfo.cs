@@ -33,8 +33,7 @@ namespace EldeTor.Browser.Forms
         public Type GetClassType()
         {
             var assembly = CompilerResults.CompiledAssembly;
-            var classType = assembly.GetType(FullClassName);
-            return classType;
+            return assembly.GetType(FullClassName);
         }
 
         /// <summary>
@@ -44,8 +43,7 @@ namespace EldeTor.Browser.Forms
         public ActionBase CreateInstance()
         {
             var assembly = CompilerResults.CompiledAssembly;
-            var obj = assembly.CreateInstance(FullClassName);
-            return (ActionBase)obj;
+            return (ActionBase)assembly.CreateInstance(FullClassName);
         }
     }
 }

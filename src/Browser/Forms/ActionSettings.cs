@@ -177,7 +177,7 @@ namespace EldeTor.Browser.Forms
         }
 
         /// <summary>
-        /// ファイルバスから生成する
+        /// ファイルパスから生成する
         /// </summary>
         /// <param name="isCreateNewFile">ファイルが存在しない場合はファイルに保存する</param>
         /// <returns></returns>

@@ -103,7 +103,7 @@ namespace EldeTor.Browser.Forms
                     SelectTab(page);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -149,7 +149,7 @@ namespace EldeTor.Browser.Forms
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -174,8 +174,7 @@ namespace EldeTor.Browser.Forms
                 if (page != null)
                 {
                     ContextMenuStrip contextMenu = new ContextMenuStrip();
-                    ToolStripItem menuItem = null;
-                    menuItem = new ToolStripMenuItem();
+                    ToolStripItem menuItem = new ToolStripMenuItem();
                     menuItem.Name = "閉じる";
                     menuItem.Text = "閉じる(&C)";
                     menuItem.Click += new EventHandler(DeleteTab_Click);
@@ -207,7 +206,7 @@ namespace EldeTor.Browser.Forms
                     contextMenu.Show(this, point);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -229,7 +228,7 @@ namespace EldeTor.Browser.Forms
                     RemoveTabPage(page);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -250,7 +249,7 @@ namespace EldeTor.Browser.Forms
                     RemoveTabPage(page);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -275,7 +274,7 @@ namespace EldeTor.Browser.Forms
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -301,7 +300,7 @@ namespace EldeTor.Browser.Forms
                     RemoveTabPage(page);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -331,7 +330,7 @@ namespace EldeTor.Browser.Forms
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -455,7 +454,7 @@ namespace EldeTor.Browser.Forms
                     DoDragDrop(page, DragDropEffects.All);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }

@@ -19,7 +19,7 @@ namespace EldeTor.Browser.Forms
         DVASPECT_ICON = 4,
         //
         // Summary:
-        //     Suitable documetn printing view of object.
+        //     Suitable document printing view of object.
         DVASPECT_DOCPRINT = 8,
     }
 }

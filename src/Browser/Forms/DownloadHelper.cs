@@ -28,16 +28,9 @@ namespace EldeTor.Browser.Forms
             // existing file.
             using (var web = new WebClient())
             {
-                try
-                {
-                    // Uses the system default proxy settings.
-                    web.Proxy = WebRequest.DefaultWebProxy;
-                    web.DownloadFile(url, file);
-                }
-                catch (Exception ex)
-                {
-                   throw;
-                }
+                // Uses the system default proxy settings.
+                web.Proxy = WebRequest.DefaultWebProxy;
+                web.DownloadFile(url, file);
             }
         }
 
@@ -50,27 +43,20 @@ namespace EldeTor.Browser.Forms
         [DebuggerStepThrough]
         public static void DownloadFileUsingMSXML(string url, string file)
         {
-            try
+            XMLHTTP60 xmlRequest = new XMLHTTP60();
+            // The third argument, false, makes the request synchronous, so send blocks until
+            // the whole response has arrived and responseBody can be read.
+            xmlRequest.open("GET", url, false, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
+            xmlRequest.send(System.Reflection.Missing.Value);
+            // An error status fails the download, as WebClient does, so no error page is saved.
+            if (xmlRequest.status >= 400)
             {
-                XMLHTTP60 xmlRequest = new XMLHTTP60();
-                // The third argument, false, makes the request synchronous, so send blocks until
-                // the whole response has arrived and responseBody can be read.
-                xmlRequest.open("GET", url, false, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
-                xmlRequest.send(System.Reflection.Missing.Value);
-                // An error status fails the download, as WebClient does, so no error page is saved.
-                if (xmlRequest.status >= 400)
-                {
-                    throw new WebException(xmlRequest.status + " " + xmlRequest.statusText, WebExceptionStatus.ProtocolError);
-                }
-                // The body is read as raw bytes and written unchanged. WriteAllBytes creates the
-                // file or overwrites it.
-                byte[] serverResponse = (byte[])xmlRequest.responseBody;
-                File.WriteAllBytes(file, serverResponse);
+                throw new WebException(xmlRequest.status + " " + xmlRequest.statusText, WebExceptionStatus.ProtocolError);
             }
-            catch (Exception ex)
-            {
-                throw;
-            }
+            // The body is read as raw bytes and written unchanged. WriteAllBytes creates the
+            // file or overwrites it.
+            byte[] serverResponse = (byte[])xmlRequest.responseBody;
+            File.WriteAllBytes(file, serverResponse);
         }
     }
 }

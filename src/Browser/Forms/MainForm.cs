@@ -239,7 +239,7 @@ namespace EldeTor.Browser.Forms
             events.onkeypress += e =>
             {
                 dynamic form = ((dynamic)e.srcElement).form;
-                if (e.keyCode == 13 && form != null)
+                if (e.keyCode == (int)Keys.Enter && form != null)
                 {
                     RecordType(document, e.srcElement, typedValues);
                     Global.CommandRecorder.AppendSubmitFromIndex(IndexOf(document.getElementsByTagName("FORM"), form));

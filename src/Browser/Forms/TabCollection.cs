@@ -99,9 +99,7 @@ namespace EldeTor.Browser.Forms
 
         public IEnumerator<Tab> GetEnumerator()
         {
-            // The boxed List<Tab>.Enumerator implements IEnumerator<Tab>, so this cast always
-            // succeeds.
-            return (IEnumerator<Tab>)this._tabs.GetEnumerator();
+            return this._tabs.GetEnumerator();
         }
 
         #endregion

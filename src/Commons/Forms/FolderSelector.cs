@@ -23,7 +23,7 @@ namespace EldeTor.Commons.Forms
             }
         }
 
-        public bool _usingImageButton = true;
+        private bool _usingImageButton = true;
         /// <summary>
         /// Both buttons sit at the same spot. This setter shows exactly one: the image button when
         /// true, the text button when false.

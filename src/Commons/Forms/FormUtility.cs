@@ -1,9 +1,6 @@
-using EldeTor;
 using System;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Windows.Forms;
-using System.Web;
 
 namespace EldeTor.Commons.Forms
 {
