@@ -60,15 +60,15 @@ namespace System.Windows.Forms
 
         public bool GoBack()
         {
-            return Move(-1);
+            return MoveInHistory(-1);
         }
 
         public bool GoForward()
         {
-            return Move(1);
+            return MoveInHistory(1);
         }
 
-        private bool Move(int offset)
+        private bool MoveInHistory(int offset)
         {
             int index = _historyIndex + offset;
             if (index < 0 || index >= _history.Count)
